@@ -1,0 +1,44 @@
+using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
+using PhantomUI.Helpers;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Runtime.CompilerServices;
+using PhantomUI.Controls;
+
+namespace PhantomUI.Pages
+{
+    /// <summary>
+    /// Interaction logic for PageLockedCustomTemplates.xaml
+    /// </summary>
+    public partial class PageLockedCustomTemplates : Page
+    {
+        /// <summary>
+        /// Static, so the value is shared by every instance of this page.
+        /// </summary>
+        private static bool isActivated;
+        /// <summary>
+        /// Waits for the dialog to close before navigating. The editor opens only when activation
+        /// succeeded.
+        /// </summary>
+        private async void ShowMessage(string title, string message)
+        {
+            var window = Application.Current.MainWindow as MetroWindow;
+            window.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
+            await window.ShowMessageAsync(title, message, MessageDialogStyle.Affirmative, window.MetroDialogOptions);
+
+
+            if (isActivated)
+            {
+                NavigationHelper.Instance.Navigate($"/Pages/PageCustomTemplate.xaml", restorePoint: true);
+            }
+        }
+
+
+        public PageLockedCustomTemplates()
+        {
+            InitializeComponent();
+        }
+    }
+}
