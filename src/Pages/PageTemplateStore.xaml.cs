@@ -74,7 +74,7 @@ namespace PhantomUI
             // The await resumes on the UI thread, so collapsing categoriesStack afterwards is
             // allowed.
             await Task.Delay(1000);
-            bool statuss = PhantomUI.Helpers.ConnectionHelper.CheckConnection("http://www.phantom-templates.example/phantomapi/");
+            bool statuss = PhantomUI.Helpers.ConnectionHelper.CheckConnection(Constants.TEMPLATES_SERVER_URL);
 
             // Only the online catalogue is hidden when the check fails; installedStack stays
             // visible.
