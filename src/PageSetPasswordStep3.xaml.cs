@@ -113,7 +113,7 @@ namespace PhantomUI
                 {
                     SettingsHelper.CreateDefaultSettings();
                 }
-                NavigationHelper.Instance.Navigate("/Pages/PageFinalTutorial.xaml", true);
+                NavigationHelper.Instance.Navigate("/Controls/Pages/PageFinalTutorial.xaml", true);
             }
             catch (Exception ex)
             {

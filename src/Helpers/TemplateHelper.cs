@@ -16,7 +16,7 @@ namespace PhantomUI.Helpers
         //DOWNLOAD THE TEMPLATE ON THE SPECIFIED LOCATION
         public static void DownloadTemplate(string templateId, string category)
         {           
-            string templateUrl1 = "https://www.velrilia.com/phantomapi/zips/" + templateId + ".zip";
+            string templateUrl1 = Constants.TEMPLATES_SERVER_URL + "zips/" + templateId + ".zip";
             string templatesFolder = Constants.TEMPLATES_FOLDER + "\\" + templateId;
             string zipPath = Constants.TEMPLATES_FOLDER + "\\" + templateId + ".zip";
 
