@@ -17,7 +17,7 @@ namespace PhantomUI.Pages
         /// <summary>
         /// Static, so the value is shared by every instance of this page.
         /// </summary>
-        private static bool isActivated;
+        internal static bool isActivated;
         /// <summary>
         /// Waits for the dialog to close before navigating. The editor opens only when activation
         /// succeeded.
