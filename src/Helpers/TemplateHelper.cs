@@ -57,7 +57,8 @@ namespace PhantomUI.Helpers
             {
                 var item = new TemplateViewModel
                 {   Id = template.SelectSingleNode("id").InnerText,
-                    Name = template.SelectSingleNode("name").InnerText
+                    Name = template.SelectSingleNode("name").InnerText,
+                    Category = template.SelectSingleNode("category")?.InnerText
                 };
 
                 item.ImagePath = Constants.TEMPLATES_FOLDER + "\\" + item.Id + "\\" + item.Id + "_01.jpg";
@@ -65,6 +66,15 @@ namespace PhantomUI.Helpers
                 item.IsTmpInstalled = true;
                 templates.Add(item);
             }
+            return templates;
+        }
+
+        //READS THE STORE'S XML: EACH TEMPLATE WITH ITS CATEGORY, INSTALLED WHERE ITS FOLDER EXISTS
+        public static ObservableCollection<TemplateViewModel> StoreXMLtoList(string storeDocumentPath)
+        {
+            ObservableCollection<TemplateViewModel> templates = XMLtoList(storeDocumentPath);
+            foreach (TemplateViewModel template in templates)
+                template.IsTmpInstalled = Directory.Exists(Constants.TEMPLATES_FOLDER + "\\" + template.Id);
             return templates;
         }
 

@@ -63,8 +63,15 @@ namespace PhantomUI
             this.Loaded += PageTemplateStore_Loaded;
         }
 
+        /// <summary>
+        /// Lists the installed templates, then the online ones once the server answers.
+        /// </summary>
         private void PageTemplateStore_Loaded(object sender, RoutedEventArgs e)
         {
+            IsRendering = true;
+            this.installedStack.Children.Clear();
+            foreach (TemplateViewModel template in TemplateInitVewModel.allInstalled)
+                AddTemplate(this.installedStack, template);
             CheckForConnection();
 
         }
@@ -84,6 +91,28 @@ namespace PhantomUI
                 (Application.Current.MainWindow as MainWindow).ShowMessage("No Internet connection",
                     "You need Internet connection to access online templates!");
             }
+            else
+            {
+                // Each online template goes into the panel named by its category.
+                foreach (Panel category in this.categoriesStack.Children)
+                    category.Children.Clear();
+                foreach (TemplateViewModel template in TemplateHelper.StoreXMLtoList(Constants.TEMPLATES_SERVER_URL + "store.xml"))
+                {
+                    Panel category = this.FindName(template.Category) as Panel;
+                    if (category != null)
+                        AddTemplate(category, template);
+                }
+            }
+            IsRendering = false;
+        }
+
+        private void AddTemplate(Panel panel, TemplateViewModel template)
+        {
+            panel.Children.Add(new ContentControl
+            {
+                Content = template,
+                ContentTemplate = (DataTemplate)this.Resources["TemplateItemTemplate"]
+            });
         }
 
         private void Button_SetPassword(object sender, RoutedEventArgs e)
@@ -98,7 +127,7 @@ namespace PhantomUI
         private void Button_Download_Click(object sender, RoutedEventArgs e)
         {
             var button = ((Button)sender);
-            // Tag is bound to the item itself, so this is the item's ToString text.
+            // Tag is bound to the item's Id, which names the template to download.
             var path = button.Tag.ToString();
             var buttonName = button.Name;
             var buttonNamelower = button.Name.ToLower();
