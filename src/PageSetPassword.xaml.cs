@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -17,7 +18,7 @@ namespace PhantomUI
     /// <summary>
     /// Interaction logic for PageSetPassword.xaml
     /// </summary>
-    public partial class PageSetPassword : Page
+    public partial class PageSetPassword : Page, INotifyPropertyChanged
     {
         ObservableCollection<PasswordSymbolViewModel> rows = new ObservableCollection<PasswordSymbolViewModel>();
         List<PasswordSymbolViewModel> selectedSymbols = new List<PasswordSymbolViewModel>();
@@ -37,7 +38,17 @@ namespace PhantomUI
             set
             {
                 this.isDeletable = value;
-               
+                OnPropertyChanged("IsDeletable");
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
