@@ -40,5 +40,17 @@ namespace PhantomUI.Pages
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Only the licence server's yes for the key activates custom templates.
+        /// </summary>
+        private void activation_button_Click(object sender, RoutedEventArgs e)
+        {
+            isActivated = ConnectionHelper.Activate(this.key.Text);
+            if (isActivated)
+                ShowMessage("Activated", "Custom templates are activated.");
+            else
+                ShowMessage("Not activated", "This key could not be activated.");
+        }
     }
 }
