@@ -13,5 +13,13 @@ namespace PhantomUI.Tests
             Assert.True(ConnectionHelper.CheckConnection(Constants.TEMPLATES_SERVER_URL));
             Assert.False(ConnectionHelper.CheckConnection("http://localhost:" + FreePort() + "/phantomapi/"));
         }
+
+        [Fact]
+        public void Activate_RefusedByTheLicenceServer_LeavesTheEditorLocked()
+        {
+            Serve();
+
+            Assert.False(ConnectionHelper.Activate("any key"));
+        }
     }
 }

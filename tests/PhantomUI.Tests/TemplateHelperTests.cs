@@ -37,6 +37,20 @@ namespace PhantomUI.Tests
         }
 
         [Fact]
+        public void StoreXMLtoList_KeepsCategoriesAndMarksOnlyPresentFoldersInstalled()
+        {
+            File.WriteAllText(Path.Combine(Serve(), "store.xml"),
+                "<phantomStore><template><id>sea</id><name>Sea</name><category>nature_new</category></template>" +
+                "<template><id>art</id><name>Art</name><category>art_new</category></template></phantomStore>");
+            Directory.CreateDirectory(Constants.TEMPLATES_FOLDER + "\\art");
+
+            var templates = TemplateHelper.StoreXMLtoList(Constants.TEMPLATES_SERVER_URL + "store.xml");
+
+            Assert.Equal(new[] { "nature_new", "art_new" }, templates.Select(t => t.Category));
+            Assert.Equal(new[] { false, true }, templates.Select(t => t.IsTmpInstalled));
+        }
+
+        [Fact]
         public void DownloadTemplate_UnpacksTheServedZipOnce()
         {
             string zip = Path.Combine(Serve(), "zips", "sea.zip");
