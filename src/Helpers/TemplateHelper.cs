@@ -25,11 +25,20 @@ namespace PhantomUI.Helpers
 
             Directory.CreateDirectory(templatesFolder);
 
-            using (WebClient downloadTemplateWebClient = new WebClient())
-                downloadTemplateWebClient.DownloadFile(templateUrl1, zipPath);
+            try
+            {
+                using (WebClient downloadTemplateWebClient = new WebClient())
+                    downloadTemplateWebClient.DownloadFile(templateUrl1, zipPath);
 
-            //UNZIP THE FILE ON THE TEMPLATES FOLDER
-            ZipFile.ExtractToDirectory(zipPath, templatesFolder);
+                //UNZIP THE FILE ON THE TEMPLATES FOLDER
+                ZipFile.ExtractToDirectory(zipPath, templatesFolder);
+            }
+            catch
+            {
+                //A LEFT FOLDER WOULD COUNT AS INSTALLED, SO THE NEXT CALL COULD NOT INSTALL IT
+                Directory.Delete(templatesFolder, true);
+                throw;
+            }
             DeleteFile(zipPath);
         }
         //DELETES A SPECIFIED FILE  

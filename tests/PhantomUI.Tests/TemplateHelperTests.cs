@@ -54,10 +54,15 @@ namespace PhantomUI.Tests
         public void DownloadTemplate_UnpacksTheServedZipOnce()
         {
             string zip = Path.Combine(Serve(), "zips", "sea.zip");
+            string folder = Constants.TEMPLATES_FOLDER + "\\sea";
+
+            // The server has no zip yet: the failed download leaves no folder behind.
+            Assert.ThrowsAny<System.Exception>(() => TemplateHelper.DownloadTemplate("sea", ""));
+            Assert.False(Directory.Exists(folder));
+
             using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
             using (StreamWriter writer = new StreamWriter(archive.CreateEntry("sea_01.jpg").Open()))
                 writer.Write("picture");
-            string folder = Constants.TEMPLATES_FOLDER + "\\sea";
 
             TemplateHelper.DownloadTemplate("sea", "");
 
