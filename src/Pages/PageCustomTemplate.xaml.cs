@@ -39,11 +39,6 @@ namespace PhantomUI.Pages
         /// replaced, never added or removed.
         /// </summary>
         ObservableCollection<CustomImageViewModel> rows = new ObservableCollection<CustomImageViewModel>();
-        /// <summary>
-        /// Staging list that the worker thread fills. It is moved into rows on the UI thread and
-        /// then cleared.
-        /// </summary>
-        Collection<CustomImageViewModel> newrows = new Collection<CustomImageViewModel>();
        
         /// <summary>
         /// The caller sets multiSelect first. When true, pictures fill the next free slots; when
@@ -70,8 +65,10 @@ namespace PhantomUI.Pages
                     count = 20 - FilledImagesCount;
                 }
 
-                // Element order must match the casts in updateWorker_DoWork.
-                object[] info = new object[3] { files, count, multiSelect };
+                // Element order must match the casts in updateWorker_DoWork. The batch carries its
+                // own mode, slot and staging list, which the worker fills and which is moved into
+                // rows on the UI thread, so a batch started while this one loads changes none of them.
+                object[] info = new object[5] { files, count, multiSelect, lastClickedButtonIndex, new Collection<CustomImageViewModel>() };
                 BackgroundWorker updateWorker = new BackgroundWorker();
                 updateWorker.DoWork += updateWorker_DoWork;
                 updateWorker.RunWorkerCompleted += updateWorker_RunWorkerCompleted;
@@ -89,6 +86,10 @@ namespace PhantomUI.Pages
             object[] arg = (object[])e.Argument;
             string[] files = (string[])arg[0];
             int count = (int)arg[1];
+            bool multiSelect = (bool)arg[2];
+            int lastClickedButtonIndex = (int)arg[3];
+            Collection<CustomImageViewModel> newrows = (Collection<CustomImageViewModel>)arg[4];
+            e.Result = arg;
 
             for (int i = 0; i < count; i++)
             {
@@ -129,6 +130,19 @@ namespace PhantomUI.Pages
         /// </summary>
         private void updateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A picture that could not be loaded stops the batch: none of it is placed.
+            if (e.Error != null)
+            {
+                progressBar.Visibility = Visibility.Hidden;
+                var window = Application.Current.MainWindow as MetroWindow;
+                window.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
+                window.ShowMessageAsync("Error", e.Error.Message);
+                return;
+            }
+            object[] arg = (object[])e.Result;
+            bool multiSelect = (bool)arg[2];
+            int lastClickedButtonIndex = (int)arg[3];
+            Collection<CustomImageViewModel> newrows = (Collection<CustomImageViewModel>)arg[4];
             for (int i = 0; i < newrows.Count; i++)
             {
                 if (multiSelect)
@@ -147,7 +161,7 @@ namespace PhantomUI.Pages
             {
                 ButtonVisibility = true;
             }
-            // Cleared so the next batch does not place these items again.
+            // Empties the batch's staging list, whose items are now in rows.
             newrows.Clear();
             progressBar.Visibility = Visibility.Hidden;
         }
