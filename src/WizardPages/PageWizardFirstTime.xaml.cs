@@ -17,7 +17,7 @@ namespace PhantomUI.WizardPages
 	/// </summary>
 	public partial class PageWizardFirstTime : Page, INotifyPropertyChanged
 	{
-	    public static int currPage = 0;
+	    public int currPage = 0;
 	    private int m_progress = 40;
 	    //!> True if password is set when user first time opens PHANTOM
 	    private bool isPassSet = true;
