@@ -29,7 +29,7 @@ namespace PhantomUI
 
             if (!File.Exists(Constants.PASSWORD_INI_PATH))
             {
-                MenuVisivility = false;
+                MenuVisibility = false;
                 NavigationHelper.Instance.Navigate(new PageWizardFirstTime(false));
             }
             else
@@ -38,7 +38,7 @@ namespace PhantomUI
             }
         }
 
-        public bool MenuVisivility
+        public bool MenuVisibility
         {
             get { return this.menu.Visibility == Visibility.Visible; }
             set { this.menu.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }

@@ -28,13 +28,13 @@ namespace PhantomUI
             this.template = template;
             selectedSymbols = new List<PasswordSymbolViewModel>();
             // The list order is the order the symbols were picked, so Column becomes each symbol's
-            // 0-based position and SymbolCoount the total. For example, three picks get columns 0,
+            // 0-based position and SymbolCount the total. For example, three picks get columns 0,
             // 1 and 2, each with a count of 3.
             for (int i = 0; i < selectedSymbolsOrig.Count; i++)
             {
                 PasswordSymbolViewModel symbc = (PasswordSymbolViewModel)selectedSymbolsOrig[i].Clone();
                 symbc.Column = i;
-                symbc.SymbolCoount = selectedSymbolsOrig.Count;
+                symbc.SymbolCount = selectedSymbolsOrig.Count;
                 selectedSymbols.Add(symbc);
             }
             myItems.ItemsSource = selectedSymbols;

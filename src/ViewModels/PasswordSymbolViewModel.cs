@@ -16,7 +16,7 @@ namespace PhantomUI.ViewModels
 
         public string SymbolCode { get; set; }
 
-        public int SymbolCoount { get; set; }
+        public int SymbolCount { get; set; }
 
         public int SelectionOrder
         {
@@ -74,7 +74,7 @@ namespace PhantomUI.ViewModels
                 IsSelected = this.IsSelected,
                 SymbolCode = this.SymbolCode,
                 Row = this.Row,
-                SymbolCoount = this.SymbolCoount,
+                SymbolCount = this.SymbolCount,
                 SelectionOrder = this.SelectionOrder
             };
         }
@@ -91,7 +91,7 @@ namespace PhantomUI.ViewModels
                 (this.IsSelected == other.IsSelected) &&
                 (String.Equals(this.SymbolCode, other.SymbolCode)) &&
                 this.Row == other.Row &&
-                this.SymbolCoount == other.SymbolCoount &&
+                this.SymbolCount == other.SymbolCount &&
                 this.SelectionOrder == other.SelectionOrder;
         }
 

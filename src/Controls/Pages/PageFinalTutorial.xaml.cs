@@ -22,7 +22,7 @@ namespace PhantomUI.Controls.Pages
         {
             MainWindow window = Application.Current.MainWindow as MainWindow;
 
-            window.MenuVisivility = true;
+            window.MenuVisibility = true;
 
             NavigationHelper.Instance.Navigate($"/Pages/PageTemplateStore.xaml", restorePoint: true);
             // A failed lock call is ignored, so the navigation above still stands.
