@@ -16,7 +16,7 @@ namespace PhantomUI.Helpers
         //DOWNLOAD THE TEMPLATE ON THE SPECIFIED LOCATION
         public static void DownloadTemplate(string templateId, string category)
         {           
-            string templateUrl1 = Constants.TEMPLATES_SERVER_URL + "zips/" + templateId + ".zip";
+            string templateUrl = Constants.TEMPLATES_SERVER_URL + "zips/" + templateId + ".zip";
             string templatesFolder = Constants.TEMPLATES_FOLDER + "\\" + templateId;
             string zipPath = Constants.TEMPLATES_FOLDER + "\\" + templateId + ".zip";
 
@@ -28,7 +28,7 @@ namespace PhantomUI.Helpers
             try
             {
                 using (WebClient downloadTemplateWebClient = new WebClient())
-                    downloadTemplateWebClient.DownloadFile(templateUrl1, zipPath);
+                    downloadTemplateWebClient.DownloadFile(templateUrl, zipPath);
 
                 //UNZIP THE FILE ON THE TEMPLATES FOLDER
                 ZipFile.ExtractToDirectory(zipPath, templatesFolder);
@@ -91,10 +91,10 @@ namespace PhantomUI.Helpers
         public static void DeleteTemplate(string file, string templateId)
         {
             var doc = XDocument.Load(file);
-            foreach (var user in doc.Descendants("template").ToList())
+            foreach (var template in doc.Descendants("template").ToList())
             {
-                if (user.Element("id").Value == templateId)
-                    user.Remove();
+                if (template.Element("id").Value == templateId)
+                    template.Remove();
             }
             doc.Save(file);
         }
@@ -105,15 +105,15 @@ namespace PhantomUI.Helpers
             for (int i = 0; i < selectedSymbols.Count; i++)
                 phantompassword += selectedSymbols[i].SymbolCode;
 
-            string args;
-            args = "";
-            args += "[Settings]\n";
-            args += "template=" + template + "\n";
-            args += "winpass=" + password + "\n";
-            args += "phantompass=" + phantompassword + "\n";
-            string testString = Win32APICalls.Encrypt(Win32APICalls.KeyType.MachineKey, args, null, "My password Data");
+            string settings;
+            settings = "";
+            settings += "[Settings]\n";
+            settings += "template=" + template + "\n";
+            settings += "winpass=" + password + "\n";
+            settings += "phantompass=" + phantompassword + "\n";
+            string encryptedSettings = Win32APICalls.Encrypt(Win32APICalls.KeyType.MachineKey, settings, null, "My password Data");
             StreamWriter sw = File.CreateText(path);
-            sw.Write(testString);
+            sw.Write(encryptedSettings);
             sw.Close();
         }
     }

@@ -81,11 +81,11 @@ namespace PhantomUI
             // The await resumes on the UI thread, so collapsing categoriesStack afterwards is
             // allowed.
             await Task.Delay(1000);
-            bool statuss = PhantomUI.Helpers.ConnectionHelper.CheckConnection(Constants.TEMPLATES_SERVER_URL);
+            bool isConnected = PhantomUI.Helpers.ConnectionHelper.CheckConnection(Constants.TEMPLATES_SERVER_URL);
 
             // Only the online catalogue is hidden when the check fails; installedStack stays
             // visible.
-            if (statuss == false)
+            if (isConnected == false)
             {
                 this.categoriesStack.Visibility = Visibility.Collapsed;
                 (Application.Current.MainWindow as MainWindow).ShowMessage("No Internet connection",
