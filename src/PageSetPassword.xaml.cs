@@ -64,8 +64,7 @@ namespace PhantomUI
         {
             this.currentTemplate = template;
 
-            string templateFoldTest = this.currentTemplate.Id;
-            IsDeletable = Guid.TryParse(templateFoldTest, out guidToDelete);            
+            IsDeletable = Guid.TryParse(this.currentTemplate.Id, out guidToDelete);            
 
             // Images are looked up as TEMPLATES_FOLDER\Id\Id_NN.jpg; for Id "abc" and symbol 7
             // that ends in \abc\abc_07.jpg.
@@ -158,10 +157,7 @@ namespace PhantomUI
             MetroWindow window = Application.Current.MainWindow as MetroWindow;
             window.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
             var mySettings = window.MetroDialogOptions;
-            var firstDialogCloseResult = await window.ShowMessageAsync(title, message, MessageDialogStyle.AffirmativeAndNegative, mySettings);
-
-
-            MessageDialogResult mdr = firstDialogCloseResult;
+            MessageDialogResult mdr = await window.ShowMessageAsync(title, message, MessageDialogStyle.AffirmativeAndNegative, mySettings);
             
             bool delete = false;
 

@@ -14,8 +14,7 @@ namespace PhantomUI
             InitializeComponent();
             // The settings are read again each time the page is built, so it shows what is
             // currently saved.
-            IniTemplateHelper sHelper1 = SettingsHelper.ReadSettingsIni();
-            this.DataContext = sHelper1;
+            this.DataContext = SettingsHelper.ReadSettingsIni();
         }
     }
 }

@@ -117,22 +117,20 @@ namespace PhantomUI
 
         private void Button_SetPassword(object sender, RoutedEventArgs e)
         {
-            var button = ((Button)sender);
-            var id = button.Tag.ToString();
-            var viewModel = ((TemplateViewModel)((Button)sender).DataContext);
+            var button = (Button)sender;
+            var viewModel = (TemplateViewModel)button.DataContext;
 
             PhantomUI.Helpers.NavigationHelper.Instance.Navigate(new PageSetPassword(viewModel));
         }
 
         private void Button_Download_Click(object sender, RoutedEventArgs e)
         {
-            var button = ((Button)sender);
+            var button = (Button)sender;
             // Tag is bound to the item's Id, which names the template to download.
             var path = button.Tag.ToString();
-            var buttonName = button.Name;
             var buttonNamelower = button.Name.ToLower();
 
-            var viewModel = ((TemplateViewModel)((Button)sender).DataContext);
+            var viewModel = (TemplateViewModel)button.DataContext;
 
             // Both branches end in Button_SetPassword, so setup opens whether the template was
             // installed already or just downloaded.

@@ -91,7 +91,7 @@ namespace PhantomUI.WizardPages
 
 		MetroWindow window = Application.Current.MainWindow as MetroWindow;
 		window.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
-		var result = await window.ShowMessageAsync(title,
+		await window.ShowMessageAsync(title,
 		    message, MessageDialogStyle.Affirmative, window.MetroDialogOptions);
 
 	    }
