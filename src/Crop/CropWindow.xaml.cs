@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using PhantomUI.ViewModels;
+using PhantomUI.Helpers;
 using System;
 
 namespace PhantomUI.Crop
@@ -13,7 +14,7 @@ namespace PhantomUI.Crop
 	public partial class CropWindow : MetroWindow
 	{
 		#region Members
-		private const string croppedImageTempDir = @"C:\ProgramData\PhantomLogin";
+		private const string croppedImageTempDir = Constants.DATA_FOLDER;
 		public static List<string> tempFilesToDelete = new List<string>();
 
 		private CroppingAdorner _clp;

@@ -284,7 +284,7 @@ namespace PhantomUI.Pages
                         }
                     }
 
-                    string xmlLocalPath = Constants.TEMPLATES_FOLDER + "\\installedTemplates.xml";
+                    string xmlLocalPath = Constants.INSTALLED_TEMPLATES_XML_PATH;
                     // installedTemplates.xml must already exist with a phantomStore root element.
                     XDocument xDoc = XDocument.Load(xmlLocalPath);
                     XElement ele = xDoc.Element("phantomStore");
@@ -328,7 +328,7 @@ namespace PhantomUI.Pages
                 }
 
                 ShowCompletedSaveMsg("Template Saved", "Your template was saved succefully");
-                NavigationHelper.Instance.Navigate($"/Pages/PageTemplateStore.xaml", restorePoint: true);
+                NavigationHelper.Instance.Navigate("/Pages/PageTemplateStore.xaml", restorePoint: true);
             }
         }
 

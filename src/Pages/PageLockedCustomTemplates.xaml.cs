@@ -31,7 +31,7 @@ namespace PhantomUI.Pages
 
             if (isActivated)
             {
-                NavigationHelper.Instance.Navigate($"/Pages/PageCustomTemplate.xaml", restorePoint: true);
+                NavigationHelper.Instance.Navigate("/Pages/PageCustomTemplate.xaml", restorePoint: true);
             }
         }
 

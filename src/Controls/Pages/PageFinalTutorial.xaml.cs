@@ -24,7 +24,7 @@ namespace PhantomUI.Controls.Pages
 
             window.MenuVisibility = true;
 
-            NavigationHelper.Instance.Navigate($"/Pages/PageTemplateStore.xaml", restorePoint: true);
+            NavigationHelper.Instance.Navigate("/Pages/PageTemplateStore.xaml", restorePoint: true);
             // A failed lock call is ignored, so the navigation above still stands.
             try
             {
