@@ -17,7 +17,7 @@ namespace PhantomUI.Crop
 		private const string croppedImageTempDir = Constants.DATA_FOLDER;
 		public static List<string> tempFilesToDelete = new List<string>();
 
-		private CroppingAdorner _clp;
+		private CroppingAdorner _croppingAdorner;
 		private BitmapSource _croppedImage;
 		private CustomImageViewModel _dataItem;
 		private bool _selecting = false;
@@ -90,8 +90,8 @@ namespace PhantomUI.Crop
 				cropSize);
 
 			AdornerLayer layer = AdornerLayer.GetAdornerLayer(fel);
-			_clp = new CroppingAdorner(fel, defaultRect);
-			layer.Add(_clp);
+			_croppingAdorner = new CroppingAdorner(fel, defaultRect);
+			layer.Add(_croppingAdorner);
 		}
 
 		private void Button_Cancel_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -102,7 +102,7 @@ namespace PhantomUI.Crop
 
 		private void Button_Crop_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			_croppedImage = _clp.BpsCrop();
+			_croppedImage = _croppingAdorner.BpsCrop();
 			// DialogResult can only be set when the window was opened with ShowDialog.
 			DialogResult = true;
 			Close();
