@@ -34,10 +34,10 @@ namespace PhantomUI.Helpers
 
         internal static void WriteSettingsIni(Dictionary<string, string> values)
         {
-            string args = "[Settings]\n";
+            string settings = "[Settings]\n";
             foreach (KeyValuePair<string, string> value in values)
-                args += value.Key + "=" + value.Value + "\n";
-            File.WriteAllText(Constants.SETTINGS_INI_PATH, args);
+                settings += value.Key + "=" + value.Value + "\n";
+            File.WriteAllText(Constants.SETTINGS_INI_PATH, settings);
         }
     }
 }
